@@ -1,0 +1,52 @@
+using System;
+using System.Linq;
+using UnityEngine;
+
+namespace ElleLia.VF.DateTime.Data
+{
+    [Serializable]
+    public class CalendarConfig
+    {
+        [SerializeField] private MonthConfig[] _months;
+        [SerializeField, Range(1, 4)] private byte _monthWeeks = 1;
+
+        public byte MonthWeeks => _monthWeeks;
+        public MonthConfig[] Months => _months;
+
+
+        /// <summary>
+        /// Makes sure there is one entry per Month value, padding new slots and filling missing
+        /// types.
+        /// </summary>
+        private void SetupMonths()
+        {
+            Month[] types = (Month[]) Enum.GetValues(typeof(Month));
+
+            if (_months == null)
+            {
+                _months = Array.Empty<MonthConfig>();
+            }
+
+            if (_months.Length != types.Length)
+            {
+                Array.Resize(ref _months, types.Length);
+            }
+
+            for (int i = 0; i < types.Length; i++)
+            {
+                // Skips types already present anywhere in the array, so entries may not line up
+                // with their enum index.
+                if (_months.Any(x => x.Type == types[i]))
+                {
+                    continue;
+                }
+
+                _months[i] = new MonthConfig()
+                {
+                    Type = types[i],
+                    Season = _months[i].Season,
+                };
+            }
+        }
+    }
+}
