@@ -1,0 +1,6 @@
+namespace ElleLia.Core.Architecture.Data
+{
+    public interface IProjectContainer : IContainer
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using ElleLia.Core.Architecture.Data;
+
+namespace ElleLia.Core.Architecture.Logic
+{
+    public interface ILogicManager<T> : ITickElement where T : IContainer
+    {
+        public void InitializeElement();
+        public void DisposeElement();
+    }
+}

@@ -1,0 +1,7 @@
+namespace ElleLia.Core.UI.Logic
+{
+    public class PanelReferences
+    {
+        public PanelElement[] PanelElements;
+    }
+}
