@@ -62,9 +62,9 @@ namespace ElleLia.VF.DateTime.Data
             DayPassed++;
             OnNextDay?.Invoke();
 
-            // The check uses >= after incrementing. With one week a month, the month rolls as the
-            // counter reaches 7.
-            if (Date.DayOfMonthNumber >= weeksInMonth)
+            // The check uses > after incrementing, so the month rolls once its last day has passed:
+            // with one week a month, on the eighth day.
+            if (Date.DayOfMonthNumber > weeksInMonth)
             {
                 SetNextMonth();
             }
@@ -79,7 +79,8 @@ namespace ElleLia.VF.DateTime.Data
             MonthsPassed++;
             OnNextMonth?.Invoke();
 
-            if (Date.MonthOfYearNumber >= monthsInYear)
+            // As with days, the year rolls once its twelfth month has passed, in step with Month.
+            if (Date.MonthOfYearNumber > monthsInYear)
             {
                 SetNextYear();
             }

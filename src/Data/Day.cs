@@ -75,14 +75,14 @@ namespace ElleLia.VF.DateTime.Data
 
     /// <summary>
     /// Hours are applied before minutes so a minute overflow carries into the already advanced
-    /// hour.
+    /// hour. Days are moved by the calendar; here they only count into the total.
     /// </summary>
-    public void TimeLapse(int p_hours, int p_minutes)
+    public void TimeLapse(int p_hours, int p_minutes, int p_days = 0)
     {
       AddHours(p_hours);
       AddMinutes(p_minutes);
 
-      _totalGameMinutes += ((ulong)p_hours * 60) + (ulong)p_minutes;
+      _totalGameMinutes += ((ulong)p_days * 24 * 60) + ((ulong)p_hours * 60) + (ulong)p_minutes;
 
       UpdateTimeOfDay(false);
     }

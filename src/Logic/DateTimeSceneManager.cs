@@ -105,7 +105,7 @@ namespace ElleLia.VF.DateTime.Logic
             OnBeforeTimeLapse?.Invoke();
 
             Calendar.TimeLapse(p_days);
-            Day.TimeLapse(p_hours, p_minutes);
+            Day.TimeLapse(p_hours, p_minutes, p_days);
             UpdateSkyTime(Day.Time.Hour, Day.Time.Minute);
             // The water cubemap refresh is put off by a frame, so the sky has applied its new time
             // first.
