@@ -69,7 +69,8 @@ namespace ElleLia.VF.DateTime.Logic
             // Fraction of the current game minute already elapsed, used to make progress move
             // smoothly between whole-minute ticks.
             float normalizedCurMinute = _dateTimeSceneManager.Day.MinuteTimer / _dateTimeSceneManager.Day.MinuteThreshold;
-            return 1f - (_timer + 1f - normalizedCurMinute) / _time;
+            // The minute carried in _timerMinuteProgress is still to count, so it belongs to what is left.
+            return 1f - (_timer + _timerMinuteProgress - normalizedCurMinute) / _time;
         }
 
         public void SetTimeMultiplier(float p_multiplier)
@@ -79,7 +80,9 @@ namespace ElleLia.VF.DateTime.Logic
 
         private void TimeLapseHandler(ulong p_minutes)
         {
-            Tick(p_minutes);
+            // The lapse's minutes below an hour already came through OnMinutesAdded, so only the
+            // whole hours and days count here.
+            Tick(p_minutes - p_minutes % 60);
         }
 
         private void MinutesAddedHandler(byte p_minutes)
