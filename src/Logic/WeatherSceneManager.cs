@@ -186,14 +186,16 @@ namespace ElleLia.VF.DateTime.Logic
         }
 
         /// <summary>
-        /// Reapplies the remembered weather. SetWeather skips it if it equals the current
-        /// definition, so this only changes anything when the definition differs.
+        /// Reapplies the remembered weather. SetWeather skips a definition equal to the current one,
+        /// so the previous one stands as current for the call.
         /// </summary>
         private void ZoneChangedHandler(EnviroZone p_zone)
         {
             if (EnviroSkyMgr.instance.IsDefaultZone(p_zone.gameObject))
             {
-                SetWeather(_currentWeatherDefinition);
+                WeatherDefinitionSO remembered = _currentWeatherDefinition;
+                _currentWeatherDefinition = _prevWeatherDefinition;
+                SetWeather(remembered);
             }
         }
 
