@@ -134,8 +134,6 @@ namespace ElleLia.VF.DateTime.Data
 
       Time.Hour += (byte)addedHours;
 
-      OnHoursAdded?.Invoke((byte)addedHours);
-
       // Hour is at most 23 plus 23, so one wrap past midnight is enough.
       if (Time.Hour >= 24)
       {
@@ -145,6 +143,9 @@ namespace ElleLia.VF.DateTime.Data
       }
 
       UpdateTimeOfDay(false);
+
+      // Raised after the wrap and the phase update, so listeners read the new hour and phase.
+      OnHoursAdded?.Invoke((byte)addedHours);
 
       while (addedDays > 0)
       {
