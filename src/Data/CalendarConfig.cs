@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Sirenix.OdinInspector;
 using UnityEngine;
 
 namespace ElleLia.VF.DateTime.Data
@@ -7,7 +8,7 @@ namespace ElleLia.VF.DateTime.Data
     [Serializable]
     public class CalendarConfig
     {
-        [SerializeField] private MonthConfig[] _months;
+        [SerializeField, OnInspectorInit(nameof(SetupMonths))] private MonthConfig[] _months;
         [SerializeField, Range(1, 4)] private byte _monthWeeks = 1;
 
         public byte MonthWeeks => _monthWeeks;

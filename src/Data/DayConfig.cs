@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Sirenix.OdinInspector;
 using UnityEngine;
 
 namespace ElleLia.VF.DateTime.Data
@@ -18,6 +19,9 @@ namespace ElleLia.VF.DateTime.Data
     public int RealtimeSecToGameplaySec => _realtimeSecToGameplaySec;
 
     [SerializeField]
+    [OnInspectorInit(nameof(SetupTimesOfDay))]
+    [InfoBox("Some hours of the day are in no time of day.", InfoMessageType.Error, nameof(NotCoveredHoursError))]
+    [InfoBox("Times of day overlap.", InfoMessageType.Error, nameof(OverlappingDayTimes))]
     private TimeOfDayConfig[] _timesOfDay;
     public TimeOfDayConfig[] TimesOfDay => _timesOfDay;
     #endregion

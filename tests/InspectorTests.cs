@@ -1,0 +1,21 @@
+using ElleLia.VF.DateTime.Data;
+using Sirenix.OdinInspector.Editor;
+using Xunit;
+
+public class InspectorTests
+{
+    private static DayConfig Day(params (int Start, int End)[] p_hours) =>
+        Host.Serialized(new DayConfig(), ("_timesOfDay", p_hours.Select((x, i) => new TimeOfDayConfig { TimeOfDay = (TimeOfDay)i, StartHour = x.Start, EndHour = x.End }).ToArray()));
+
+    [Fact]
+    public void DrawingTheConfigsPadsTheMonthsAndShowsDayCoverageErrors()
+    {
+        CalendarConfig calendar = Host.Serialized(new CalendarConfig(), ("_months", new[] { new MonthConfig { Type = Month.Ýlir, Season = Season.Winter } }));
+        Assert.Empty(Inspector.Draw(calendar));
+        Assert.Equal(Enum.GetValues<Month>().OrderBy(x => x), calendar.Months.Select(x => x.Type).OrderBy(x => x));
+
+        Assert.Empty(Inspector.Draw(Day((6, 11), (12, 17), (18, 21), (22, 5))));
+        Assert.Equal(new[] { "Some hours of the day are in no time of day." }, Inspector.Draw(Day((6, 10), (12, 17), (18, 21), (22, 5))));
+        Assert.Equal(new[] { "Times of day overlap." }, Inspector.Draw(Day((6, 12), (12, 17), (18, 21), (22, 5))));
+    }
+}
