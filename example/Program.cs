@@ -6,7 +6,7 @@ Host host = new();
 host.StartScene();
 host.OpenHud();
 
-for (int i = 0; i <= 8; i++)
+for (int i = 0; i <= 12; i++)
 {
     EnviroTime sky = host.Sky.Time;
     Console.WriteLine($"{host.Hud("Day_Text")} | {host.Hud("Counter_Text")} | {host.Hud("TimeOfDay_Text")} | {host.Hud("Hour_Text")}"

@@ -30,7 +30,7 @@ public class NodeTests
     }
 
     [Fact]
-    public void WaitInstructionsFinishOnceTheClockReachesTheirTimeOrTheNextDaysWhenPassed()
+    public async Task WaitInstructionsFinishOnceTheClockReachesTheirTimeOrTheNextDaysWhenPassed()
     {
         Host host = World.New();
         IDateTimeSceneManager dateTime = host.StartScene().GetElement<IDateTimeSceneManager>();
@@ -41,12 +41,12 @@ public class NodeTests
         host.Frames(4, 2f);
         Assert.False(window.IsCompleted);
         host.Frames(1, 2f);
-        Assert.True(window.Wait(5000));
+        await window.WaitAsync(TimeSpan.FromSeconds(5));
 
         dateTime.TimeLapse(0, 16, 0);
         dateTime.TimeLapse(0, 1, 0);
         Assert.False(later.IsCompleted);
         dateTime.TimeLapse(0, 6, 55);
-        Assert.True(later.Wait(5000));
+        await later.WaitAsync(TimeSpan.FromSeconds(5));
     }
 }
