@@ -27,6 +27,7 @@ namespace Zenject
             return this;
         }
 
+        /// <summary>Every binding here is built once and kept.</summary>
         public Binder AsSingle() => this;
 
         public Binder WithArguments(params object[] arguments)

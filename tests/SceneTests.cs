@@ -15,4 +15,12 @@ public class SceneTests
         Assert.Equal(453ul, dateTime.Day.TotalGameMinutes);
         Assert.NotNull(host.Scene.GetElement<IWeatherSceneManager>(true));
     }
+
+    [Fact]
+    public void AMissingElementIsNullUnlessRequired()
+    {
+        Host host = World.New();
+        Assert.Null(host.Project.GetElement<IDateTimeSceneManager>());
+        Assert.Throws<InvalidOperationException>(() => host.Project.GetElement<IDateTimeSceneManager>(true));
+    }
 }
