@@ -125,10 +125,10 @@ public class Host
     {
         foreach ((string field, object value) in p_fields)
         {
-            Type type = p_target.GetType();
-            while (type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public) == null)
-                type = type.BaseType;
-            type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(p_target, value);
+            FieldInfo info = null;
+            for (Type type = p_target.GetType(); info == null; type = type.BaseType)
+                info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            info.SetValue(p_target, value);
         }
 
         return p_target;

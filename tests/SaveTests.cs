@@ -17,8 +17,6 @@ public class SaveTests
         return p_host.Project.GetElement<SaveProjectManager>().Save(p_host.Scene);
     }
 
-    private static EnviroWeatherPreset Current => EnviroSkyMgr.instance.GetCurrentWeatherPreset();
-
     [Fact]
     public void SavingFillsTheDateTimeAndWeatherRegistersAndTheGameDay()
     {
@@ -51,16 +49,16 @@ public class SaveTests
             loaded.Calendar.DayPassed, loaded.Calendar.MonthsPassed));
         Assert.Equal((9, 35, 1f, 12095ul), (loaded.Day.Time.Hour, loaded.Day.Time.Minute, loaded.Day.MinuteTimer, loaded.Day.TotalGameMinutes));
         Assert.Equal((9, 35), (host.Sky.Time.Hours, host.Sky.Time.Minutes));
-        Assert.Equal((0, host.Sunny.WeatherPreset), (loads, Current));
+        Assert.Equal((0, host.Sunny.WeatherPreset), (loads, World.Current));
         host.Frames(1, 0f);
-        Assert.Equal((1, host.Fog.WeatherPreset), (loads, Current));
+        Assert.Equal((1, host.Fog.WeatherPreset), (loads, World.Current));
 
         host.Scene.GetElement<IWeatherSceneManager>().SetWeather(host.Clear);
         save = host.Project.GetElement<SaveProjectManager>().Save(host.Scene);
         host.Scene.Dispose();
         host.StartScene(save).GetElement<IWeatherSceneManager>().SetWeather(host.Rain);
         host.Frames(1, 0f);
-        Assert.Same(host.Sunny.WeatherPreset, Current);
+        Assert.Same(host.Sunny.WeatherPreset, World.Current);
     }
 
     [Fact]

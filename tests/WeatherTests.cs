@@ -15,20 +15,18 @@ public class WeatherTests
         return host;
     }
 
-    private static EnviroWeatherPreset Current => EnviroSkyMgr.instance.GetCurrentWeatherPreset();
-
     [Fact]
     public void TheSceneStartsWithTheDefaultWeatherAndAnIntervalOfWeatherChangeIntervalTime()
     {
         Host host = New(1f);
         host.StartScene();
-        Assert.Same(host.Sunny.WeatherPreset, Current);
+        Assert.Same(host.Sunny.WeatherPreset, World.Current);
         Assert.Equal(40, host.WeatherConfig.WeatherChangeIntervalTime.Ticks);
 
         host.Frames(9, 2f);
-        Assert.Same(host.Sunny.WeatherPreset, Current);
+        Assert.Same(host.Sunny.WeatherPreset, World.Current);
         host.Frames(1, 2f);
-        Assert.NotSame(host.Sunny.WeatherPreset, Current);
+        Assert.NotSame(host.Sunny.WeatherPreset, World.Current);
     }
 
     [Fact]
@@ -39,18 +37,18 @@ public class WeatherTests
         Host.Serialized(host.Fog, ("_timeRange", new Vector2Int(1, 1)));
         host.StartScene();
         host.Frames(30, 2f);
-        Assert.Same(host.Sunny.WeatherPreset, Current);
+        Assert.Same(host.Sunny.WeatherPreset, World.Current);
 
         Host.Serialized(host.WeatherConfig, ("_defaultWeatherChangeChance", 1f));
         host.Frames(10, 2f);
-        WeatherDefinitionSO first = Current == host.Rain.WeatherPreset ? host.Rain : host.Fog;
-        Assert.Same(first.WeatherPreset, Current);
+        WeatherDefinitionSO first = World.Current == host.Rain.WeatherPreset ? host.Rain : host.Fog;
+        Assert.Same(first.WeatherPreset, World.Current);
         host.Frames(59, 2f);
-        Assert.Same(first.WeatherPreset, Current);
+        Assert.Same(first.WeatherPreset, World.Current);
         host.Frames(1, 2f);
-        Assert.Same(host.Sunny.WeatherPreset, Current);
+        Assert.Same(host.Sunny.WeatherPreset, World.Current);
         host.Frames(10, 2f);
-        Assert.Same((first == host.Rain ? host.Fog : host.Rain).WeatherPreset, Current);
+        Assert.Same((first == host.Rain ? host.Fog : host.Rain).WeatherPreset, World.Current);
     }
 
     [Fact]
@@ -63,7 +61,7 @@ public class WeatherTests
         host.Scene.GetElement<WeatherSceneManager>().OnChangeRainStrength += (x, y) => rain.Add((x, y));
 
         weather.SetWeather(host.Rain);
-        Assert.Same(host.Rain.WeatherPreset, Current);
+        Assert.Same(host.Rain.WeatherPreset, World.Current);
         Volume rainVolume = UnityEngine.Object.FindObjectsOfType<Volume>().Single();
         Assert.Equal((0f, true, host.Rain.PostProcessProfile), (rainVolume.weight, rainVolume.isGlobal, rainVolume.profile));
         DOTween.ManualUpdate(3f, 3f);
@@ -91,11 +89,11 @@ public class WeatherTests
         host.StartScene();
 
         host.Frames(10, 2f);
-        Assert.Same(host.Clear.WeatherPreset, Current);
+        Assert.Same(host.Clear.WeatherPreset, World.Current);
         host.Frames(120, 2f);
-        Assert.Same(host.Clear.WeatherPreset, Current);
+        Assert.Same(host.Clear.WeatherPreset, World.Current);
         host.Frames(7, 2f);
-        Assert.Same(host.Rain.WeatherPreset, Current);
+        Assert.Same(host.Rain.WeatherPreset, World.Current);
     }
 
     [Fact]
@@ -106,9 +104,9 @@ public class WeatherTests
         host.Sky.EnterZone(new GameObject("Cave").AddComponent<EnviroZone>());
 
         weather.SetWeather(host.Rain);
-        Assert.Same(host.Sunny.WeatherPreset, Current);
+        Assert.Same(host.Sunny.WeatherPreset, World.Current);
         host.Sky.EnterZone(host.DefaultZone);
-        Assert.Same(host.Rain.WeatherPreset, Current);
+        Assert.Same(host.Rain.WeatherPreset, World.Current);
     }
 
     [Fact]

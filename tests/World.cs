@@ -6,6 +6,8 @@ using Xunit;
 /// <summary>A new host on an empty world: the engine's objects, tweens and states of earlier tests are gone.</summary>
 public static class World
 {
+    public static EnviroWeatherPreset Current => EnviroSkyMgr.instance.GetCurrentWeatherPreset();
+
     public static Host New(byte p_hour = 7, byte p_minute = 30)
     {
         foreach (UnityEngine.Transform transform in UnityEngine.Object.FindObjectsOfType<UnityEngine.Transform>())
