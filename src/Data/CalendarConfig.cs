@@ -17,7 +17,7 @@ namespace ElleLia.VF.DateTime.Data
 
         /// <summary>
         /// Makes sure there is one entry per Month value, padding new slots and filling missing
-        /// types.
+        /// types into free ones.
         /// </summary>
         private void SetupMonths()
         {
@@ -42,10 +42,14 @@ namespace ElleLia.VF.DateTime.Data
                     continue;
                 }
 
-                _months[i] = new MonthConfig()
+                // A slot is free when it holds no Month value or one an earlier slot holds, so no
+                // entry is lost.
+                int slot = Enumerable.Range(0, _months.Length).First(k => !types.Contains(_months[k].Type)
+                                                                         || Array.FindIndex(_months, x => x.Type == _months[k].Type) < k);
+                _months[slot] = new MonthConfig()
                 {
                     Type = types[i],
-                    Season = _months[i].Season,
+                    Season = _months[slot].Season,
                 };
             }
         }

@@ -27,7 +27,7 @@ namespace ElleLia.VF.DateTime.Data
     #endregion
 
     /// <summary>
-    /// Grows or shrinks the array to one entry per TimeOfDay value and fills a slot for each
+    /// Grows or shrinks the array to one entry per TimeOfDay value and fills a free slot for each
     /// missing value, keeping whatever hours that slot held.
     /// </summary>
     private void SetupTimesOfDay()
@@ -45,11 +45,14 @@ namespace ElleLia.VF.DateTime.Data
         bool matchFound = _timesOfDay.Any(x => x.TimeOfDay == types[i]);
         if (!matchFound)
         {
-          _timesOfDay[i] = new TimeOfDayConfig
+          // A slot is free when it holds no TimeOfDay value or one an earlier slot holds, so no entry is lost.
+          int slot = Enumerable.Range(0, _timesOfDay.Length).First(k => !types.Contains(_timesOfDay[k].TimeOfDay)
+                                                                       || Array.FindIndex(_timesOfDay, x => x.TimeOfDay == _timesOfDay[k].TimeOfDay) < k);
+          _timesOfDay[slot] = new TimeOfDayConfig
           {
             TimeOfDay = types[i],
-            StartHour = _timesOfDay[i].StartHour,
-            EndHour = _timesOfDay[i].EndHour
+            StartHour = _timesOfDay[slot].StartHour,
+            EndHour = _timesOfDay[slot].EndHour
           };
         }
       }
