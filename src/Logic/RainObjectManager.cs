@@ -66,6 +66,13 @@ namespace ElleLia.VF.DateTime.Logic
             _rainChangingTime = p_time;
             _rainChangingTimer = p_time;
             _destRainPower = Mathf.Clamp01(p_strength);
+
+            // With no time to fade, the tick never runs, so the target is applied at once.
+            if (p_time <= 0f)
+            {
+                _currentRainPower = _destRainPower;
+                _rainVfx.SetFloat("Rain Power", _currentRainPower);
+            }
         }
     }
 }

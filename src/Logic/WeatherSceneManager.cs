@@ -49,7 +49,7 @@ namespace ElleLia.VF.DateTime.Logic
             _saveSceneManager = Container.GetElement<ISaveSceneManager>();
             _saveSceneManager.SubscribeRegister(Config.SaveRef, Save, Load);
 
-            // The zone handler is not removed in DisposeElement.
+            // The zone handler is removed in DisposeElement.
             EnviroSkyMgr.instance.OnZoneChanged += ZoneChangedHandler;
 
             _dateTimeSceneManager = Container.GetElement<IDateTimeSceneManager>();
@@ -61,6 +61,7 @@ namespace ElleLia.VF.DateTime.Logic
         {
             _saveSceneManager = Container.GetElement<ISaveSceneManager>();
             _saveSceneManager.UnsubscribeRegister(Config.SaveRef, Save, Load);
+            EnviroSkyMgr.instance.OnZoneChanged -= ZoneChangedHandler;
         }
 
         public void TickElement()
