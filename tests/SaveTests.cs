@@ -45,8 +45,8 @@ public class SaveTests
 
         IDateTimeSceneManager loaded = host.StartScene(save).GetElement<IDateTimeSceneManager>();
         Date date = loaded.Calendar.Date;
-        Assert.Equal((Month.Ýlir, WeekDay.Tuesday, 2, 2, 8, 1), (date.Month, date.WeekDay, date.DayOfMonthNumber, date.MonthOfYearNumber,
-            loaded.Calendar.DayPassed, loaded.Calendar.MonthsPassed));
+        Assert.Equal((Month.Ýlir, WeekDay.Tuesday, 2, 2, 8, 1, Month.Ýlir), (date.Month, date.WeekDay, date.DayOfMonthNumber, date.MonthOfYearNumber,
+            loaded.Calendar.DayPassed, loaded.Calendar.MonthsPassed, loaded.Calendar.MonthConfig.Type));
         Assert.Equal((9, 35, 1f, 12095ul), (loaded.Day.Time.Hour, loaded.Day.Time.Minute, loaded.Day.MinuteTimer, loaded.Day.TotalGameMinutes));
         Assert.Equal((9, 35), (host.Sky.Time.Hours, host.Sky.Time.Minutes));
         Assert.Equal((0, host.Sunny.WeatherPreset), (loads, World.Current));

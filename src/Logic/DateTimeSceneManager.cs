@@ -379,6 +379,8 @@ namespace ElleLia.VF.DateTime.Logic
             Calendar.SetAfterLoad(p_register.GetValue<int>((ushort)RegisterBitKey.DaysPassed),
                                   p_register.GetValue<int>((ushort)RegisterBitKey.MonthPassed),
                                   p_register.GetValue<int>((ushort)RegisterBitKey.YearPassed));
+            // The month config and season follow the loaded month, as the day's phase follows the loaded hour.
+            Calendar.ForceSeason();
 
             Day.Time.Hour = p_register.GetValue<byte>((ushort)RegisterBitKey.Hour);
             Day.Time.Minute = p_register.GetValue<byte>((ushort)RegisterBitKey.Minute);
