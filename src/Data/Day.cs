@@ -161,7 +161,7 @@ namespace ElleLia.VF.DateTime.Data
     {
       for (int i = 0; i < _timesInOrder.Length; i++)
       {
-        if (IsCurrentHourWithingTimeOfDay(_timesInOrder[i]))
+        if (IsCurrentHourWithinTimeOfDay(_timesInOrder[i]))
         {
           if (!p_force && _timesInOrder[i].TimeOfDay == _timeOfDayConfig.TimeOfDay)
             return;
@@ -189,7 +189,7 @@ namespace ElleLia.VF.DateTime.Data
     /// End hour is exclusive; a start at or after the end means the range wraps midnight, so 22 to
     /// 6 holds hours 22 through 5.
     /// </summary>
-    private bool IsCurrentHourWithingTimeOfDay(TimeOfDayConfig timeOfDayCon)
+    private bool IsCurrentHourWithinTimeOfDay(TimeOfDayConfig timeOfDayCon)
     {
       int startHour = timeOfDayCon.StartHour;
       int endHour = timeOfDayCon.EndHour;

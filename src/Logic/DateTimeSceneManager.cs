@@ -293,9 +293,9 @@ namespace ElleLia.VF.DateTime.Logic
             // Sky reflections refresh 10 times and water 5 times across 1.8 real seconds, so they
             // keep up with the weather blend.
             _coroutinesManager.StartCoroutine(RefreshEnviroReflectionsInTime(1.8f, 10), this);
-            _coroutinesManager.StartCoroutine(RefreshWaterReflectionsIntTime(1.8f, 5), this);
+            _coroutinesManager.StartCoroutine(RefreshWaterReflectionsInTime(1.8f, 5), this);
 
-            SetWeatherfDayAudioState();
+            SetWeatherAudioState();
         }
 
         /*
@@ -312,7 +312,7 @@ namespace ElleLia.VF.DateTime.Logic
             }
         }
 
-        private System.Collections.IEnumerator RefreshWaterReflectionsIntTime(float p_totalTime, int p_iterationCount)
+        private System.Collections.IEnumerator RefreshWaterReflectionsInTime(float p_totalTime, int p_iterationCount)
         {
             for (int i = 0; i < p_iterationCount; i++)
             {
@@ -327,7 +327,7 @@ namespace ElleLia.VF.DateTime.Logic
             }
         }
 
-        private void SetWeatherfDayAudioState()
+        private void SetWeatherAudioState()
         {
             var result = GetWeatherStateData(EnviroSkyMgr.instance.GetCurrentWeatherPreset());
             // Presets with no matching WeatherStateData leave the audio state unchanged.
