@@ -49,9 +49,8 @@ namespace ElleLia.VF.DateTime.Data
 
         public void SetNextDay()
         {
-            // Despite its name, this is the number of days in a month: month weeks times the count
-            // of weekdays.
-            int weeksInMonth = _config.CalendarConfig.MonthWeeks * Enum.GetNames(typeof(WeekDay)).Length;
+            // Month weeks times the count of weekdays.
+            int daysInMonth = _config.CalendarConfig.MonthWeeks * Enum.GetNames(typeof(WeekDay)).Length;
             if (Date.WeekDay == WeekDay.Sunday)
             {
                 OnNextWeek?.Invoke();
@@ -64,7 +63,7 @@ namespace ElleLia.VF.DateTime.Data
 
             // The check uses > after incrementing, so the month rolls once its last day has passed:
             // with one week a month, on the eighth day.
-            if (Date.DayOfMonthNumber > weeksInMonth)
+            if (Date.DayOfMonthNumber > daysInMonth)
             {
                 SetNextMonth();
             }
