@@ -269,8 +269,8 @@ namespace ElleLia.VF.DateTime.Logic
                                           p_hour, p_minute, p_seconds);
             // The brightness comes from the sky's solar time after SetTime, so it matches the sky
             // that was just set.
-            float a = Config.GrassBrightnessOverTime.Evaluate(EnviroSkyMgr.instance.Time.solarTime);
-            Shader.SetGlobalFloat("GRASS_BRIGHTNESS", a);
+            float grassBrightness = Config.GrassBrightnessOverTime.Evaluate(EnviroSkyMgr.instance.Time.solarTime);
+            Shader.SetGlobalFloat("GRASS_BRIGHTNESS", grassBrightness);
         }
 
         private System.Collections.IEnumerator DelayedRefreshCubemaps()

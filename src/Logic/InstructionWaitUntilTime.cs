@@ -50,8 +50,8 @@ namespace ElleLia.VF.DateTime.Logic
             }
 
             // Requires the character to carry an ObjectInstaller; without one this line throws.
-            IObjectContainer c = _character.Get(p_args).gameObject.GetComponent<ObjectInstaller>().ObjectContainer;
-            _dateTimeManager = c.Scene.GetElement<IDateTimeSceneManager>();
+            IObjectContainer container = _character.Get(p_args).gameObject.GetComponent<ObjectInstaller>().ObjectContainer;
+            _dateTimeManager = container.Scene.GetElement<IDateTimeSceneManager>();
         }
     }
 }

@@ -104,10 +104,10 @@ namespace ElleLia.VF.DateTime.Logic
 
             if (_offsetTimer > 0)
             {
-                ulong v = GetTimeToRemoveFromTimer(_offsetTimer, minutes);
-                _offsetTimer -= v;
+                ulong removed = GetTimeToRemoveFromTimer(_offsetTimer, minutes);
+                _offsetTimer -= removed;
                 // Whatever the offset did not absorb spills into the main timer on the same tick.
-                minutes -= v;
+                minutes -= removed;
 
                 if (_offsetTimer > 0)
                 {
@@ -168,7 +168,7 @@ namespace ElleLia.VF.DateTime.Logic
             object p_publisher,
             ISceneContainer p_container)
         {
-            DateTimeSceneManager c = p_container.GetElement<DateTimeSceneManager>();
+            DateTimeSceneManager dateTimeSceneManager = p_container.GetElement<DateTimeSceneManager>();
 
             ulong time = p_register.GetValue<ulong>(0u);
             ulong loadTimer = p_register.GetValue<ulong>(1u);
@@ -179,7 +179,7 @@ namespace ElleLia.VF.DateTime.Logic
 
             // The constructor sets _timer to the full time, so the saved remaining values are
             // written over it afterwards.
-            Timer timer = new Timer(c, p_publisher, time, offsetTimer);
+            Timer timer = new Timer(dateTimeSceneManager, p_publisher, time, offsetTimer);
             timer._timer = loadTimer;
             timer._timerMinuteProgress = timerMinuteProgress;
             timer._timeMultiplier = timeMultiplier;
@@ -188,7 +188,7 @@ namespace ElleLia.VF.DateTime.Logic
             // Completed timers are rebuilt but not registered, so they never tick again.
             if (!timeIsComplete)
             {
-                c.AddTimer(timer);
+                dateTimeSceneManager.AddTimer(timer);
             }
 
             return timer;

@@ -152,9 +152,9 @@ namespace ElleLia.VF.DateTime.Logic
             {
                 // Captures the old volume so fading it out and destroying it does not touch the
                 // new volume stored in the field.
-                Volume v = _weatherVolume;
-                DOTween.To(() => v.weight, x => v.weight = x, 0f, blendTime)
-                    .OnComplete(() => { UnityEngine.Object.Destroy(v.gameObject); });
+                Volume oldVolume = _weatherVolume;
+                DOTween.To(() => oldVolume.weight, x => oldVolume.weight = x, 0f, blendTime)
+                    .OnComplete(() => { UnityEngine.Object.Destroy(oldVolume.gameObject); });
             }
 
             if (p_definition.PostProcessProfile != null)
