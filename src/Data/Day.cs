@@ -113,8 +113,7 @@ namespace ElleLia.VF.DateTime.Data
       // Minute is at most 59 plus 59, so a single subtraction of 60 is enough.
       if (Time.Minute >= 60)
       {
-        byte newMinutes = (byte)Mathf.Max(0, Time.Minute - 60);
-        Time.Minute = newMinutes;
+        Time.Minute = (byte)Mathf.Max(0, Time.Minute - 60);
         addedHours++;
       }
 
@@ -137,8 +136,7 @@ namespace ElleLia.VF.DateTime.Data
       // Hour is at most 23 plus 23, so one wrap past midnight is enough.
       if (Time.Hour >= 24)
       {
-        byte newHours = (byte)Mathf.Max(0, Time.Hour - 24);
-        Time.Hour = newHours;
+        Time.Hour = (byte)Mathf.Max(0, Time.Hour - 24);
         addedDays++;
       }
 

@@ -44,9 +44,8 @@ namespace ElleLia.VF.DateTime.Data
 
     public override bool Equals(object obj)
     {
-      if (obj is Time)
+      if (obj is Time other)
       {
-        Time other = (Time)obj;
         return this == other;
       }
 

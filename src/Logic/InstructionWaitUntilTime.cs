@@ -12,7 +12,7 @@ namespace ElleLia.VF.DateTime.Logic
     [Title("Wait Until Time"),
      Category("EVVOVO/Wait Until Time"),
      Image(typeof(IconVector3), ColorTheme.Type.Teal)]
-    [VersionAttribute(1, 0, 2)]
+    [Version(1, 0, 2)]
     [Serializable]
     public class InstructionWaitUntilTime : Instruction
     {

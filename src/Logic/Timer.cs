@@ -132,7 +132,7 @@ namespace ElleLia.VF.DateTime.Logic
         /// </summary>
         private ulong GetTimeToRemoveFromTimer(ulong p_timer, float p_time)
         {
-            ulong minutes = (ulong) p_time / 1;
+            ulong minutes = (ulong) p_time;
             float progress = p_time % 1;
             _timerMinuteProgress -= progress;
 

@@ -94,7 +94,7 @@ namespace ElleLia.VF.DateTime.Presentation
 
       _day.SetText(WeekDayNames.GetName(calendar.Date.WeekDay));
       // DayPassed counts from zero, so the first day shows as 1.
-      _dayCounter.SetText(string.Format(_config.DayLocalized.GetLocalizedString(), calendar.DayPassed + 1)); ;
+      _dayCounter.SetText(string.Format(_config.DayLocalized.GetLocalizedString(), calendar.DayPassed + 1));
     }
 
     /// <summary>
