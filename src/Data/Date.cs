@@ -104,9 +104,9 @@ namespace ElleLia.VF.DateTime.Data
             return Next<WeekDay>(p_weekDay);
         }
 
-        public static Month Next(this Month p_timeOfDay)
+        public static Month Next(this Month p_month)
         {
-            return Next<Month>(p_timeOfDay);
+            return Next<Month>(p_month);
         }
 
         /// <summary>
